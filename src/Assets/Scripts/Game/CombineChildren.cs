@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[AddComponentMenu("Mesh/Combine Children")]
+public class CombineChildren : MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UpdateUITableOnEnable : MonoBehaviour {
+    public UITable              SelfUITable;
+
+    void OnEnable() {
+        SelfUITable.Reposition();
+    }
+}

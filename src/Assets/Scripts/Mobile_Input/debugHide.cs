@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class debugHide : MonoBehaviour {
+    void Awake () {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections;
+
+public class DontClickMe : MonoBehaviour
+{
+	public UITweener DragMessageTween;
+	public UILabel DragMessageLabel;
+	
+	EventDelegate DragWaitDel;
+	
+    private void Awake()
+	{
+		DragWaitDel = new EventDelegate(StartWaitingForFade);
+	}
+
+    private void OnClick()
+	{
+		DragMessageLabel.text = "[FFFFFF]Drag the slider to change the quality![-]";
+		
+		DragMessageTween.AddOnFinished(DragWaitDel);
+		DragMessageTween.PlayForward();
+	}
+	
+	void StartWaitingForFade()
+	{
+		StartCoroutine(WaitToFadeOut());
+	}
+	
+	IEnumerator WaitToFadeOut()
+	{
+		yield return new WaitForSeconds(2f);
+		
+		DragMessageTween.RemoveOnFinished(DragWaitDel);
+		DragMessageTween.PlayReverse();
+	}
+}
