@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlanePartHandler : MonoBehaviour
+{
+	public enum Axis
+	{
+		None,
+		X,
+		Y,
+		Z
+	}
+}
