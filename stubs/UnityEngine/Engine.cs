@@ -37,7 +37,7 @@ namespace UnityEngine
 		/// <summary>Clears every object, even those kept across scenes, and loads the first scene.</summary>
 		public static void Start(string firstScene)
 		{
-			foreach (GameObject go in Objects) Mark(go);
+			foreach (GameObject go in Objects.ToList()) Mark(go);
 			Objects.Clear();
 			Coroutines.Clear();
 			DestroyQueue.Clear();
