@@ -82,7 +82,7 @@ namespace UnityEngine
 				// Rows of the rotation matrix that Euler builds (Y * X * Z)
 				float m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
 				float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z), m12 = 2 * (y * z - w * x);
-				float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1, 1)) * Mathf.Rad2Deg;
+				float ex = (float)Math.Atan2(-m12, Math.Sqrt(m10 * m10 + m11 * m11)) * Mathf.Rad2Deg;
 				float ey = (float)Math.Atan2(m02, m22) * Mathf.Rad2Deg;
 				float ez = (float)Math.Atan2(m10, m11) * Mathf.Rad2Deg;
 				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
