@@ -63,7 +63,7 @@ public static class Scenes
 		LoadingScript loading = Add<LoadingScript>("LoadingScript");
 		loading.SelfCamera = camera;
 		loading.ProgressPercent = label;
-		Add<LoadingPlaneWobble>("LoadingPlane");
+		Add<LoadingPlaneWobble>("LoadingPlaneWobble");
 		Add<GoogleAnalytics>("GoogleAnalytics").gameObject.AddComponent<DontDestroyOnLoad>();
 		Add<AdMob_Manager>("AdMob_Manager").gameObject.AddComponent<DontDestroyOnLoad>();
 	}
@@ -79,7 +79,7 @@ public static class Scenes
 
 		// The map: ground and water colliders, the map chunk container, airports, fires
 		GameObject mainMap = Make("MainMap", null, false);
-		mainMap.AddComponent<CombineChildren>();
+		Add<CombineChildren>("CombineChildren", mainMap.transform);
 		Box(Make("Ground", mainMap.transform, true, GroundLayer), new Vector3(5200, 40, 8400)).center = new Vector3(-1600, 0, 0);
 		BoxCollider water = Box(Make("Water", mainMap.transform, true, WaterLayer), new Vector3(3200, 20, 8400));
 		water.center = new Vector3(2600, -10, 0);
@@ -100,7 +100,7 @@ public static class Scenes
 			RunwayLightFlash flash = airport.AddComponent<RunwayLightFlash>();
 			for (int j = 0; j < 4; j++)
 			{
-				LightHandler light = Add<LightHandler>("RunwayLight" + i + "_" + j, airport.transform);
+				LightHandler light = Add<LightHandler>("LightHandler" + (1 + i * 4 + j), airport.transform);
 				Mesh(light.gameObject, "RunwayLight");
 				light.transform.localPosition = new Vector3(0, 0, -300 + j * 200);
 				flash.RunwayLights.Add(light);
@@ -115,7 +115,7 @@ public static class Scenes
 			Box(fire, new Vector3(100, 50, 100), true);
 			fires.Add(fire);
 		}
-		GameObject zone = Make("MotorcycleZone", mainMap.transform);
+		GameObject zone = Make("LogCollision", mainMap.transform);
 		zone.transform.position = new Vector3(-500, 30, -3000);
 		Box(zone, new Vector3(50, 20, 50), true);
 		zone.AddComponent<LogCollision>();
@@ -123,7 +123,7 @@ public static class Scenes
 		motorcycle.transform.position = new Vector3(-500, 25, -3200);
 		motorcycle.AddComponent<Rigidbody>();
 		Box(motorcycle, new Vector3(2, 2, 4));
-		Mesh(Make("Waypoint", mainMap.transform), "Waypoint").gameObject.AddComponent<WaypointHandler>();
+		Mesh(Make("WaypointHandler", mainMap.transform), "Waypoint").gameObject.AddComponent<WaypointHandler>();
 
 		// Screens, HUD, menu
 		GameObject topBar = Make("TopBar", ui);
@@ -134,25 +134,25 @@ public static class Scenes
 		GameObject controlSelection = Make("Screen_ControlSelection", ui, false);
 		GameObject fail = Make("Screen_Fail", ui, false);
 		Transform hud = ingame.transform;
-		for (int i = 0; i < 3; i++) LabelWith<DisplaySpeed>("Speed" + i, hud).SelfDigit = (DisplaySpeed.SpeedLabelDigit)i;
-		LabelWith<DisplayCurrentXAngle>("PitchLabel", hud);
-		LabelWith<DisplayCurrentZAngle>("RollLabel", hud);
-		LabelWith<DisplayDistance>("AltitudeLabel", hud);
-		LabelWith<DisplaySelectedPlane>("SelectedPlaneLabel", hud);
-		LabelWith<DisplayEnteringLabel>("EnteringLabel", hud);
-		UILabel waterLabel = Label("WaterLabel", hud);
+		for (int i = 0; i < 3; i++) LabelWith<DisplaySpeed>("DisplaySpeed" + i, hud).SelfDigit = (DisplaySpeed.SpeedLabelDigit)i;
+		LabelWith<DisplayCurrentXAngle>("DisplayCurrentXAngle", hud);
+		LabelWith<DisplayCurrentZAngle>("DisplayCurrentZAngle", hud);
+		LabelWith<DisplayDistance>("DisplayDistance", hud);
+		LabelWith<DisplaySelectedPlane>("DisplaySelectedPlane", hud);
+		LabelWith<DisplayEnteringLabel>("DisplayEnteringLabel", hud);
+		UILabel waterLabel = Label("WaterLabelAdjust", hud);
 		waterLabel.gameObject.AddComponent<WaterLabelAdjust>().SelfLabel = waterLabel;
 		UIWidget waterBack = Add<UIWidget>("WaterBarBack", hud);
 		waterBack.width = 200;
 		waterBack.height = 20;
-		UIWidget waterBar = Add<UIWidget>("WaterBar", hud);
+		UIWidget waterBar = Add<UIWidget>("WaterBarAdjust", hud);
 		waterBar.SetAnchor(waterBack.gameObject, 0, 0, 0, 0, 1, 0, 1, 0);
 		waterBar.gameObject.AddComponent<WaterBarAdjust>().SelfWidget = waterBar;
-		Lever_2DNGUI throttle = Add<Lever_2DNGUI>("ThrottleLever", hud);
+		Lever_2DNGUI throttle = Add<Lever_2DNGUI>("Lever_2DNGUI", hud);
 		throttle.LeverObject = Make("ThrottleKnob", throttle.transform);
 		UIWidget throttleBack = Add<UIWidget>("ThrottleBarBack", hud);
 		throttleBack.height = 300;
-		UIWidget leverBar = Add<UIWidget>("ThrottleLeverBar", hud);
+		UIWidget leverBar = Add<UIWidget>("ThrottleLeverBarHandler", hud);
 		leverBar.SetAnchor(throttleBack.gameObject, 0, 0, 0, 0, 1, 0, 1, 0);
 		leverBar.gameObject.AddComponent<ThrottleLeverBarHandler>().ThrottleBar = Add<UIWidget>("ThrottleBar", hud);
 		Camera ui3D = Add<Camera>("UI3DCamera", hud);
@@ -165,8 +165,8 @@ public static class Scenes
 		UILabel logLabel = Label("MessageLog", hud);
 		UIWidget minimap = Add<UIWidget>("Minimap", hud);
 		minimap.width = minimap.height = 200;
-		LabelWith<DisplayShortFailureReason>("FailReason", fail.transform);
-		LabelWith<DisplayFailTips>("FailTips", fail.transform);
+		LabelWith<DisplayShortFailureReason>("DisplayShortFailureReason", fail.transform);
+		LabelWith<DisplayFailTips>("DisplayFailTips", fail.transform);
 
 		// Planes
 		GameObject planeSelect = Make("PlaneSelect");
@@ -180,11 +180,11 @@ public static class Scenes
 			FlightHandler flight = plane.AddComponent<FlightHandler>();
 			flight.SelfRigidbody = plane.AddComponent<Rigidbody>();
 			Box(plane, new Vector3(20, 5, 20));
-			plane.AddComponent<WaterSprayHandler>().AllowsLayers = 1 << FireLayer;
-			LandingGearHandler nose = Add<LandingGearHandler>("NoseGear" + i, plane.transform);
+			Add<WaterSprayHandler>("WaterSprayHandler" + i, plane.transform).AllowsLayers = 1 << FireLayer;
+			LandingGearHandler nose = Add<LandingGearHandler>("LandingGearHandler" + (2 * i), plane.transform);
 			nose.FoldRotation = PlanePartHandler.Axis.X;
 			nose.MovementAmount = 90;
-			LandingGearHandler main = Add<LandingGearHandler>("MainGear" + i, plane.transform);
+			LandingGearHandler main = Add<LandingGearHandler>("LandingGearHandler" + (2 * i + 1), plane.transform);
 			main.WaitForLandingGearIn = nose;
 			main.MovementAmount = 2;
 			sprays.Add(new WaterParticleData { WaterSprayParticles = Add<ParticleSystem>("WaterSpray" + i, plane.transform), PlaneID = i });
@@ -215,7 +215,7 @@ public static class Scenes
 		minimapCamera.SelfCamera = minimapCamera.gameObject.AddComponent<Camera>();
 		FireManager fireManager = Add<FireManager>("FireManager", null, false);
 		fireManager.PossibleFireSpawns = fires;
-		ShadowFollow shadow = Add<ShadowFollow>("PlaneShadow", null, false);
+		ShadowFollow shadow = Add<ShadowFollow>("ShadowFollow", null, false);
 		shadow.FollowTransform = planes[0].transform;
 		shadow.Offset = new Vector3(0, -20, 0);
 		MenuScreenManager screens = Add<MenuScreenManager>("MenuScreenManager");
@@ -236,7 +236,7 @@ public static class Scenes
 		weather.AlmostNightMaterial = Mat("SkyAlmostNight");
 		weather.NightMaterial = Mat("SkyNight");
 		Add<UnlitManager>("UnlitManager").UnlitFakeLightingMats.Add(Mat("UnlitTerrain"));
-		WindscreenWiperManager wipers = Add<WindscreenWiperManager>("WindscreenWipers");
+		WindscreenWiperManager wipers = Add<WindscreenWiperManager>("WindscreenWiperManager");
 		for (int i = 0; i < 2; i++) wipers.WindScreenWipers.Add(Make("Wiper" + i, wipers.transform));
 
 		// Level
@@ -258,7 +258,7 @@ public static class Scenes
 
 		// Menu
 		GameObject menu = Make("Menu", ui);
-		UISprite hdButton = Add<UISprite>("HDMapButton", menu.transform);
+		UISprite hdButton = Add<UISprite>("SetHDMapButtonState", menu.transform);
 		SetHDMapButtonState hdState = hdButton.gameObject.AddComponent<SetHDMapButtonState>();
 		hdState.SelfSprite = hdButton;
 		hdState.SelfLabel = Label("HDMapButtonLabel", hdButton.transform);
@@ -268,7 +268,7 @@ public static class Scenes
 		progress.ProgressLabel = Label("DownloadProgressLabel", progress.ProgressObject.transform);
 		foreach (VolumeBarHandler.VolumeBarMode mode in new[] { VolumeBarHandler.VolumeBarMode.Music, VolumeBarHandler.VolumeBarMode.SFX })
 		{
-			UIScrollBar bar = Add<UIScrollBar>(mode + "VolumeBar", menu.transform);
+			UIScrollBar bar = Add<UIScrollBar>("VolumeBarHandler" + (int)mode, menu.transform);
 			bar.gameObject.AddComponent<UIWidget>().width = 200;
 			VolumeBarHandler handler = bar.gameObject.AddComponent<VolumeBarHandler>();
 			handler.SelectedMode = mode;
@@ -280,24 +280,24 @@ public static class Scenes
 		dragTween.enabled = false;
 		dragTween.to = new Vector3(0, 100, 0);
 		dontClick.DragMessageTween = dragTween;
-		Add<debugSetLodQuality>("LodQuality", menu.transform).LodLevelLabel = Label("LodQualityLabel", menu.transform);
-		Make("DebugPanel", menu.transform).AddComponent<debugHide>();
-		LabelWith<DisplayPlayerStats>("PlayerStats", menu.transform);
-		LabelWith<DisplayStarsUnlockedLabel>("StarsUnlocked", menu.transform);
-		LabelWith<DisplayRandomPositiveMessage>("PositiveMessage", menu.transform).PositivePhrases.AddRange(new[] { "Great flying!", "Well done pilot!", "The island thanks you!" });
-		FeedbackPopupHandler feedback = Add<FeedbackPopupHandler>("FeedbackPopup", ui);
+		Add<debugSetLodQuality>("debugSetLodQuality", menu.transform).LodLevelLabel = Label("LodQualityLabel", menu.transform);
+		Make("debugHide", menu.transform).AddComponent<debugHide>();
+		LabelWith<DisplayPlayerStats>("DisplayPlayerStats", menu.transform);
+		LabelWith<DisplayStarsUnlockedLabel>("DisplayStarsUnlockedLabel", menu.transform);
+		LabelWith<DisplayRandomPositiveMessage>("DisplayRandomPositiveMessage", menu.transform).PositivePhrases.AddRange(new[] { "Great flying!", "Well done pilot!", "The island thanks you!" });
+		FeedbackPopupHandler feedback = Add<FeedbackPopupHandler>("FeedbackPopupHandler", ui);
 		feedback.MessageContainer = Make("FeedbackContainer", feedback.transform, false);
-		MessagePopupHandler popup = Add<MessagePopupHandler>("MessagePopup", ui);
+		MessagePopupHandler popup = Add<MessagePopupHandler>("MessagePopupHandler", ui);
 		popup.MessageContainer = Make("MessageContainer", popup.transform, false);
 		popup.TitleLabel = Label("PopupTitle", popup.MessageContainer.transform);
 		popup.MessageLabel = Label("PopupMessage", popup.MessageContainer.transform);
 		popup.ButtonLabel = Label("PopupButton", popup.MessageContainer.transform);
-		UIWidget banner = Add<UIWidget>("BannerSpace", ui);
+		UIWidget banner = Add<UIWidget>("DisplayGoogleBannerSelfPos", ui);
 		banner.SetAnchor(uiRoot, 0, 0, 1, 0, 1, 0, 1, 0);
 		banner.gameObject.AddComponent<DisplayGoogleBannerSelfPos>();
 		VirtualBannerManager virtualBanner = Add<VirtualBannerManager>("VirtualBannerManager", ui);
 		virtualBanner.VirtualBanner = Make("VirtualBanner", virtualBanner.transform, false);
-		UIWidget tweenPanel = Add<UIWidget>("TweenPanel", menu.transform);
+		UIWidget tweenPanel = Add<UIWidget>("UIAnchorAdjustPositionTween", menu.transform);
 		tweenPanel.width = 300;
 		UIAnchorAdjustPositionTween anchorTween = tweenPanel.gameObject.AddComponent<UIAnchorAdjustPositionTween>();
 		anchorTween.SelfWidget = tweenPanel;
@@ -306,22 +306,22 @@ public static class Scenes
 		UIWidget bounceParent = Add<UIWidget>("BounceParent", menu.transform);
 		bounceParent.width = 400;
 		bounceParent.height = 80;
-		SetTweenBounceBounds bounce = Add<SetTweenBounceBounds>("BouncePanel", bounceParent.transform);
+		SetTweenBounceBounds bounce = Add<SetTweenBounceBounds>("SetTweenBounceBounds", bounceParent.transform);
 		bounce.ParentWidget = bounceParent;
 		bounce.SelfWidget = bounce.gameObject.AddComponent<UIWidget>();
 		bounce.PositionTween = bounce.gameObject.AddComponent<TweenPosition>();
 		bounce.PositionTween.enabled = false;
-		UITable table = Add<UITable>("Table", menu.transform, false);
+		UITable table = Add<UITable>("UpdateUITableOnEnable", menu.transform, false);
 		table.gameObject.AddComponent<UpdateUITableOnEnable>().SelfUITable = table;
 		for (int i = 0; i < 3; i++) Add<UIWidget>("TableRow" + i, table.transform).height = 40;
-		DragPaper paper = Make("Paper", menu.transform).AddComponent<DragPaper>();
+		DragPaper paper = Make("DragPaper", menu.transform).AddComponent<DragPaper>();
 		paper.PaperSprite = Add<UITexture>("PaperTexture", paper.transform);
 		paper.PaperContents = Make("PaperContents", paper.transform).transform;
-		Add<UIAlignWith3DObject>("FireOverlay", ui).TargetTransform = fires[0].transform;
+		Add<UIAlignWith3DObject>("UIAlignWith3DObject", ui).TargetTransform = fires[0].transform;
 
 		// Cameras
 		GameObject rig = Make("CameraRig");
-		Camera mainCamera = Add<Camera>("MainCamera", rig.transform);
+		Camera mainCamera = Add<Camera>("DockToCameraPoint", rig.transform);
 		DockToCameraPoint dock = mainCamera.gameObject.AddComponent<DockToCameraPoint>();
 		for (int i = 0; i < 3; i++)
 		{
@@ -330,13 +330,14 @@ public static class Scenes
 			point.localRotation = Quaternion.Euler(10 * i, 0, 0);
 			dock.CameraDockPoints.Add(point);
 		}
-		SetCameraRenderDistances distances = mainCamera.gameObject.AddComponent<SetCameraRenderDistances>();
+		SetCameraRenderDistances distances = Add<SetCameraRenderDistances>("SetCameraRenderDistances", rig.transform);
+		distances.gameObject.AddComponent<Camera>();
 		distances.LayerMaskData.Add(new LayerMaskRenderDistanceOverride { LayerID = GroundLayer, ViewDistance = 20000 });
 		distances.LayerMaskData.Add(new LayerMaskRenderDistanceOverride { LayerID = FireLayer, ViewDistance = 8000 });
 		MakeCubemap cubemap = Make("MakeCubemap").AddComponent<MakeCubemap>();
 		cubemap.SelfCamera = Add<Camera>("CubemapCamera");
 		cubemap.InCubemap = new Cubemap { name = "Reflections" };
-		LightHandler beacon = Add<LightHandler>("BeaconLight");
+		LightHandler beacon = Add<LightHandler>("LightHandler0");
 		Mesh(beacon.gameObject, "Beacon");
 	}
 }

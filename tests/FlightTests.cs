@@ -40,13 +40,13 @@ public class FlightTests
 		Plane.SelfRigidbody.velocity = new Vector3(0, 0, 125);
 		FlightManager.Instance.IsControllable = false;
 		Frames(2);
-		Assert.Equal("125", Text("Speed0") + Text("Speed1") + Text("Speed2"));
-		Assert.Equal("-10°", Text("PitchLabel"));
-		Assert.Equal("20°", Text("RollLabel"));
+		Assert.Equal("125", Text("DisplaySpeed0") + Text("DisplaySpeed1") + Text("DisplaySpeed2"));
+		Assert.Equal("-10°", Text("DisplayCurrentXAngle"));
+		Assert.Equal("20°", Text("DisplayCurrentZAngle"));
 		Vector3 at = Plane.CachedPlanePosition;
-		Assert.Equal((at.y - 20).ToString("F1") + "FT (" + at.y.ToString("F1") + "FT)", Text("AltitudeLabel"));
-		Assert.Equal("[FFC928]Air Tanker[-]", Text("SelectedPlaneLabel"));
-		Assert.Equal("[4BAC4E]Entering[-] Mountain Island", Text("EnteringLabel"));
+		Assert.Equal((at.y - 20).ToString("F1") + "FT (" + at.y.ToString("F1") + "FT)", Text("DisplayDistance"));
+		Assert.Equal("[FFC928]Air Tanker[-]", Text("DisplaySelectedPlane"));
+		Assert.Equal("[4BAC4E]Entering[-] Mountain Island", Text("DisplayEnteringLabel"));
 		Transform minimapCamera = Find("MinimapCamera").transform;
 		Assert.Equal(new Vector3(at.x, 25000, at.z), minimapCamera.position);
 		Assert.Equal(30, minimapCamera.eulerAngles.y, 1);
@@ -59,14 +59,14 @@ public class FlightTests
 		Start();
 		StartMission();
 		Vector3 start = Plane.transform.position;
-		Send("ThrottleLever", "OnDrag", new Vector2(0, 40));
+		Send("Lever_2DNGUI", "OnDrag", new Vector2(0, 40));
 		Assert.Equal(40, Lever_2DNGUI.Instance.PercentMovement.y);
 		Assert.Equal(40, Find("ThrottleKnob").transform.localPosition.z);
 		Run(1);
 		Assert.Equal(100, Plane.PlaneSpeed, 1);
 		Assert.InRange(Vector3.Distance(start, Plane.transform.position), 95, 105);
-		ThrottleLeverBarHandler bar = Get<ThrottleLeverBarHandler>("ThrottleLeverBar");
-		UIWidget widget = Get<UIWidget>("ThrottleLeverBar");
+		ThrottleLeverBarHandler bar = Get<ThrottleLeverBarHandler>("ThrottleLeverBarHandler");
+		UIWidget widget = Get<UIWidget>("ThrottleLeverBarHandler");
 		bar.UpdateLeverAnchors(0.25f);
 		Assert.Equal((0.25f, 5, 0.5f, 0), (widget.bottomAnchor.relative, widget.bottomAnchor.absolute, widget.topAnchor.relative, widget.topAnchor.absolute));
 		Assert.Equal(70, widget.height);
@@ -81,7 +81,7 @@ public class FlightTests
 	{
 		Start();
 		StartMission();
-		LandingGearHandler nose = Get<LandingGearHandler>("NoseGear0"), main = Get<LandingGearHandler>("MainGear0");
+		LandingGearHandler nose = Get<LandingGearHandler>("LandingGearHandler0"), main = Get<LandingGearHandler>("LandingGearHandler1");
 		nose.ToggleFoldLandingGear();
 		main.FoldLandingGear();
 		Run(0.5f);
@@ -172,28 +172,28 @@ public class FlightTests
 			Task served = Serve(listener, new byte[300000]);
 			Start();
 			MapChunkManager chunks = MapChunkManager.Instance;
-			Send("HDMapButton", "OnClick");
+			Send("SetHDMapButtonState", "OnClick");
 			Assert.NotNull(Find("DownloadProgressBar"));
 			RunUntil(() => chunks.IsHDMapAvailable);
 			Assert.Null(Find("DownloadProgressBar"));
 			Assert.StartsWith("HD map downloading (", DownloadProgressManager.Instance.ProgressLabel.text);
 			Assert.Contains("<HasDownloadedHDMap>true</HasDownloadedHDMap>", Saved(SaveDataManager.SaveDataTypes.SavedData_Analytics));
 			Assert.StartsWith("Remove HD Map", Text("HDMapButtonLabel"));
-			Assert.Equal(MenuButtonHandler.ButtonAction.RemoveHDMap, Get<MenuButtonHandler>("HDMapButton").CurrentButtonAction);
+			Assert.Equal(MenuButtonHandler.ButtonAction.RemoveHDMap, Get<MenuButtonHandler>("SetHDMapButtonState").CurrentButtonAction);
 
 			StartMission();
 			Run(5.5f);
 			Assert.Contains(chunks.MapChunk.X.SelectMany(x => x.Y), y => y.ChunkState == MapChunkDataStorageY.ChunkStates.HighDefinition && y.ChunkObject.name.StartsWith("HD X"));
 			Send("LevelManager", "QuitLevel");
 
-			Send("HDMapButton", "OnClick");
+			Send("SetHDMapButtonState", "OnClick");
 			Assert.False(chunks.IsHDMapAvailable);
 			Assert.False(Directory.Exists(Path.Combine(SaveFolder, "Cache")));
 			Assert.Contains("<HasDownloadedHDMap>false</HasDownloadedHDMap>", Saved(SaveDataManager.SaveDataTypes.SavedData_Analytics));
 			Assert.StartsWith("Download HD map", Text("HDMapButtonLabel"));
 
 			listener.Stop();
-			Send("HDMapButton", "OnClick");
+			Send("SetHDMapButtonState", "OnClick");
 			RunUntil(() => !chunks.IsHDMapDownloading);
 			Assert.False(chunks.IsHDMapAvailable);
 			Assert.Equal("Download Failed!", Text("PopupTitle"));

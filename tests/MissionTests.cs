@@ -41,7 +41,7 @@ public class MissionTests
 		Assert.Equal(new Vector3(3675, 0, -3675), corner.transform.position);
 		Assert.True(Sound(SoundManager.SoundList.MenuMusic).isPlaying);
 		Assert.Equal(0.3f, Sound(SoundManager.SoundList.MenuMusic).volume, 3);
-		Assert.Equal(0.3f, Get<UIScrollBar>("MusicVolumeBar").value, 3);
+		Assert.Equal(0.3f, Get<UIScrollBar>("VolumeBarHandler0").value, 3);
 	}
 
 	[Fact]
@@ -55,7 +55,7 @@ public class MissionTests
 		Assert.Equal(Find("SpawnPosBkwd1").transform.position, Plane.transform.position);
 		Assert.NotNull(Find("Airport1"));
 		Assert.Null(Find("Airport0"));
-		Assert.Equal(Color.yellow, Get<Renderer>("RunwayLight1_0").material.color);
+		Assert.Equal(Color.yellow, Get<Renderer>("LightHandler5").material.color);
 		Assert.NotNull(Find("FireManager"));
 		Assert.Equal(300, TimerManager.Instance.TimeRemaining, 0);
 		Assert.Equal(100, LevelManager.Instance.CollectableRings.Count);
@@ -114,8 +114,8 @@ public class MissionTests
 		Assert.False(FlightManager.Instance.IsControllable);
 		Assert.Equal(LevelManager.PlayerLevelStates.Fail, State);
 		Assert.Contains("<TotalCrashes>1</TotalCrashes>", Saved(SaveDataManager.SaveDataTypes.SavedData_Analytics));
-		Assert.Equal("Crashed!", Text("FailReason"));
-		Assert.StartsWith("[FFCA28]Crash Prevention Tips![-]", Text("FailTips"));
+		Assert.Equal("Crashed!", Text("DisplayShortFailureReason"));
+		Assert.StartsWith("[FFCA28]Crash Prevention Tips![-]", Text("DisplayFailTips"));
 		Assert.Equal(0, Time.timeScale);
 	}
 
@@ -166,8 +166,8 @@ public class MissionTests
 		Assert.Equal(0.5f, TimerManager.Instance.TimeRemaining, 2);
 		Run(0.6f);
 		Assert.Equal(LevelManager.PlayerLevelStates.Fail, State);
-		Assert.Equal("Ran out of time!", Text("FailReason"));
-		Assert.StartsWith("[FFCA28]Time Management Tips![-]", Text("FailTips"));
+		Assert.Equal("Ran out of time!", Text("DisplayShortFailureReason"));
+		Assert.StartsWith("[FFCA28]Time Management Tips![-]", Text("DisplayFailTips"));
 	}
 
 	[Fact]
@@ -216,8 +216,8 @@ public class MissionTests
 		Assert.True(Sound(SoundManager.SoundList.WaterSpray).isPlaying);
 		Run(2);
 		Assert.Equal(0.9f, water.WaterLevel, 2);
-		Assert.Equal("WATER - 90%", Text("WaterLabel"));
-		Assert.Equal(180, Get<UIWidget>("WaterBar").width);
+		Assert.Equal("WATER - 90%", Text("WaterLabelAdjust"));
+		Assert.Equal(180, Get<UIWidget>("WaterBarAdjust").width);
 		Run(0.3f);
 		Send("WaterLever3D", "OnClick");
 		Assert.False(water.IsSpraying || spray.isPlaying);

@@ -14,12 +14,12 @@ public class UiTests
 	{
 		Start();
 		Assert.False(File.Exists(Path.Combine(SaveFolder, "SavedData_Settings.xml")));
-		Send("MusicVolumeBar", "OnDrag", new Vector2(-100, 0));
+		Send("VolumeBarHandler0", "OnDrag", new Vector2(-100, 0));
 		Frames(1);
 		Assert.Equal(0.5f, SaveDataManager.Instance.PlayerSettings.SoundMusicVolume);
 		Assert.Contains("<SoundMusicVolume>0.5</SoundMusicVolume>", Saved(SaveDataManager.SaveDataTypes.SavedData_Settings));
 		Assert.Equal(0.5f, Sound(SoundManager.SoundList.MenuMusic).volume);
-		Send("SFXVolumeBar", "OnDrag", new Vector2(-50, 0));
+		Send("VolumeBarHandler1", "OnDrag", new Vector2(-50, 0));
 		Assert.Contains("<SoundEffectsVolume>0.75</SoundEffectsVolume>", Saved(SaveDataManager.SaveDataTypes.SavedData_Settings));
 
 		Send("DontClickMe", "OnClick");
@@ -31,18 +31,18 @@ public class UiTests
 		Assert.Empty(Get<TweenPosition>("DragMessage").onFinished);
 
 		Assert.Equal("NO", Text("LodQualityLabel"));
-		Send("LodQuality", "OnClick");
+		Send("debugSetLodQuality", "OnClick");
 		Assert.Equal("YES", Text("LodQualityLabel"));
-		Send("LodQuality", "OnClick");
+		Send("debugSetLodQuality", "OnClick");
 		Assert.Equal("NO", Text("LodQualityLabel"));
-		Assert.Null(Find("DebugPanel"));
+		Assert.Null(Find("debugHide"));
 	}
 
 	[Fact]
 	public void J20_PlayerStatsShowSavedPlayTimePlaysAndCrashes()
 	{
 		Start(() => Save(SaveDataManager.SaveDataTypes.SavedData_Analytics, "<TotalPlayTime>90061</TotalPlayTime><TotalPlays>5</TotalPlays><TotalCrashes>2</TotalCrashes>"));
-		Assert.Equal("[4BAC4E]Play Time:[-] 1d 1h 1m\n[4BAC4E]Total Plays:[-] 5\n[4BAC4E]Crashes:[-] 2", Text("PlayerStats"));
+		Assert.Equal("[4BAC4E]Play Time:[-] 1d 1h 1m\n[4BAC4E]Total Plays:[-] 5\n[4BAC4E]Crashes:[-] 2", Text("DisplayPlayerStats"));
 	}
 
 	[Fact]
@@ -55,7 +55,7 @@ public class UiTests
 		Assert.True(GameManager.Instance.IsPaused);
 		Assert.Equal(0, Time.timeScale);
 		Assert.False(AdMob_Manager.Instance.BannerVisible);
-		Send("FeedbackPopup", "Close");
+		Send("FeedbackPopupHandler", "Close");
 		Assert.Null(Find("FeedbackContainer"));
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(AdMob_Manager.Instance.BannerVisible);
@@ -63,11 +63,11 @@ public class UiTests
 		GameManager.Instance.TogglePause(true);
 		MessagePopupHandler.Instance.SetValues("Title", "Message", "Button", true);
 		Assert.Equal(("Title", "Message", "Button"), (Text("PopupTitle"), Text("PopupMessage"), Text("PopupButton")));
-		Send("MessagePopup", "Close");
+		Send("MessagePopupHandler", "Close");
 		Assert.Null(Find("MessageContainer"));
 		Assert.True(GameManager.Instance.IsPaused);
 		MessagePopupHandler.Instance.SetValues("Title", "Message", "Button");
-		Send("MessagePopup", "Close");
+		Send("MessagePopupHandler", "Close");
 		Assert.True(GameManager.Instance.IsPaused);
 	}
 
@@ -75,7 +75,7 @@ public class UiTests
 	public void J22_BannerSpaceFollowsTheScreenDensityAndFallsBack()
 	{
 		Start();
-		Assert.Equal(-25, Get<UIWidget>("BannerSpace").bottomAnchor.absolute);
+		Assert.Equal(-25, Get<UIWidget>("DisplayGoogleBannerSelfPos").bottomAnchor.absolute);
 		Assert.False(AdMob_Manager.Instance.BannerVisible);
 		VirtualBannerManager.Instance.ShowBanner();
 		Assert.NotNull(Find("VirtualBanner"));
@@ -84,14 +84,14 @@ public class UiTests
 
 		Start(() => Engine.SetScreen(1280, 720, 0));
 		Assert.Contains("Log: Analytics error: DPI checks failed! Falling back to default!", Logs);
-		Assert.Equal(-50, Get<UIWidget>("BannerSpace").bottomAnchor.absolute);
+		Assert.Equal(-50, Get<UIWidget>("DisplayGoogleBannerSelfPos").bottomAnchor.absolute);
 	}
 
 	[Fact]
 	public void J23_CamerasDockCullCubemapShadowAndOverlay()
 	{
 		Start();
-		Transform camera = Find("MainCamera").transform;
+		Transform camera = Find("DockToCameraPoint").transform;
 		DockToCameraPoint.Instance.SwitchToDockPoint(2);
 		Assert.Equal(Find("DockPoint2").transform.localPosition, camera.localPosition);
 		Assert.Equal(20, camera.localEulerAngles.x, 2);
@@ -100,18 +100,18 @@ public class UiTests
 		Assert.Contains("Error: Dock ID not found! Could not dock camera to dock point!", Logs);
 		Assert.Equal(3, DockToCameraPoint.Instance.CurActiveCam);
 
-		Assert.Equal(20000, Get<Camera>("MainCamera").layerCullDistances[Scenes.GroundLayer]);
-		Assert.Equal(8000, Get<Camera>("MainCamera").layerCullDistances[Scenes.FireLayer]);
-		Assert.Equal(0, Get<Camera>("MainCamera").layerCullDistances[0]);
+		Assert.Equal(20000, Get<Camera>("SetCameraRenderDistances").layerCullDistances[Scenes.GroundLayer]);
+		Assert.Equal(8000, Get<Camera>("SetCameraRenderDistances").layerCullDistances[Scenes.FireLayer]);
+		Assert.Equal(0, Get<Camera>("SetCameraRenderDistances").layerCullDistances[0]);
 		Assert.Equal(1u, Get<MakeCubemap>("MakeCubemap").InCubemap.updateCount);
 
 		StartMission();
 		Plane.transform.rotation = Quaternion.Euler(0, 90, 0);
 		Frames(1);
-		Transform shadow = Find("PlaneShadow").transform;
+		Transform shadow = Find("ShadowFollow").transform;
 		Assert.Equal(Plane.transform.position + new Vector3(0, -20, 0), shadow.position);
 		Assert.Equal(new Vector3(90, 0, 0), shadow.eulerAngles);
-		UIAlignWith3DObject overlay = Get<UIAlignWith3DObject>("FireOverlay");
+		UIAlignWith3DObject overlay = Get<UIAlignWith3DObject>("UIAlignWith3DObject");
 		overlay.UpdateOverlayTransform();
 		Assert.Equal(new Vector3(overlay.TargetTransform.position.x, overlay.TargetTransform.position.y, 0), overlay.transform.localPosition);
 	}
@@ -120,7 +120,7 @@ public class UiTests
 	public void J24_TweensTablePaperAndLabels()
 	{
 		Start();
-		UIAnchorAdjustPositionTween panel = Get<UIAnchorAdjustPositionTween>("TweenPanel");
+		UIAnchorAdjustPositionTween panel = Get<UIAnchorAdjustPositionTween>("UIAnchorAdjustPositionTween");
 		Assert.Equal(0, panel.SelfWidget.alpha);
 		panel.PlayTween();
 		Frames(1);
@@ -129,7 +129,7 @@ public class UiTests
 		Run(1.1f);
 		Assert.Equal(Vector3.zero, panel.transform.localPosition);
 
-		SetTweenBounceBounds bounce = Get<SetTweenBounceBounds>("BouncePanel");
+		SetTweenBounceBounds bounce = Get<SetTweenBounceBounds>("SetTweenBounceBounds");
 		bounce.UpdateBounds();
 		Assert.Equal((400, 80), (bounce.SelfWidget.width, bounce.SelfWidget.height));
 		Assert.Equal(new Vector3(0, 0, 0), bounce.PositionTween.to);
@@ -140,23 +140,23 @@ public class UiTests
 		Assert.True(bounce.PositionTween.enabled);
 
 		Transform menu = Find("Menu").transform;
-		GameObject table = Enumerable.Range(0, menu.childCount).Select(menu.GetChild).First(t => t.name == "Table").gameObject;
+		GameObject table = Enumerable.Range(0, menu.childCount).Select(menu.GetChild).First(t => t.name == "UpdateUITableOnEnable").gameObject;
 		table.SetActive(true);
 		Assert.Equal(new[] { 0f, -40f, -80f }, Enumerable.Range(0, 3).Select(i => table.transform.GetChild(i).localPosition.y));
 
 		DragPaper paper = DragPaper.Instance;
-		Send("Paper", "OnDrag", new Vector2(0, -100));
+		Send("DragPaper", "OnDrag", new Vector2(0, -100));
 		Assert.Equal(0, paper.PaperSprite.uvRect.y);
-		Send("Paper", "OnDrag", new Vector2(0, 100));
+		Send("DragPaper", "OnDrag", new Vector2(0, 100));
 		Assert.Equal((-0.5f, 425f), (paper.PaperSprite.uvRect.y, paper.PaperContents.localPosition.y));
 		Assert.False(paper.ScrollBackToDefault());
 		Assert.Equal(-0.35f, paper.PaperSprite.uvRect.y, 3);
 		while (!paper.ScrollBackToDefault()) { }
 		Assert.Equal((0f, 1f, Vector3.zero), (paper.PaperSprite.uvRect.y, paper.PaperSprite.uvRect.height, paper.PaperContents.localPosition));
 
-		Assert.Contains(Text("PositiveMessage"), Get<DisplayRandomPositiveMessage>("PositiveMessage").PositivePhrases);
+		Assert.Contains(Text("DisplayRandomPositiveMessage"), Get<DisplayRandomPositiveMessage>("DisplayRandomPositiveMessage").PositivePhrases);
 		DisplayStarsUnlockedLabel.Instance.SetDisplayStarsUnlocked(2, 0.756f);
-		Assert.Equal("Stars Unlocked!\n[c][FF8800](2 new!) [55FF33](Score: 76%)[-][/c]", Text("StarsUnlocked"));
+		Assert.Equal("Stars Unlocked!\n[c][FF8800](2 new!) [55FF33](Score: 76%)[-][/c]", Text("DisplayStarsUnlockedLabel"));
 	}
 
 	[Fact]
@@ -165,11 +165,11 @@ public class UiTests
 		Scenes.Register();
 		Engine.Start("scene_loading");
 		Frames(10);
-		Assert.InRange(Find("LoadingPlane").transform.localPosition.magnitude, 0.0001f, 0.35f);
+		Assert.InRange(Find("LoadingPlaneWobble").transform.localPosition.magnitude, 0.0001f, 0.35f);
 
 		Start();
-		LightHandler beacon = Get<LightHandler>("BeaconLight");
-		Renderer beaconRenderer = Get<Renderer>("BeaconLight");
+		LightHandler beacon = Get<LightHandler>("LightHandler0");
+		Renderer beaconRenderer = Get<Renderer>("LightHandler0");
 		beacon.SetFlashing(0.5f);
 		Run(0.55f);
 		Assert.False(beaconRenderer.enabled);
@@ -181,15 +181,15 @@ public class UiTests
 
 		StartMission();
 		Run(0.15f);
-		Assert.Single(Enumerable.Range(0, 4), j => !Get<Renderer>("RunwayLight0_" + j).enabled);
-		WaypointHandler waypoint = Get<WaypointHandler>("Waypoint");
+		Assert.Single(Enumerable.Range(0, 4), j => !Get<Renderer>("LightHandler" + (1 + j)).enabled);
+		WaypointHandler waypoint = Get<WaypointHandler>("WaypointHandler");
 		waypoint.SetState(WaypointHandler.WaypointStates.Active);
-		Assert.Same(FlightManager.Instance.ActiveWaypointMaterial, Get<Renderer>("Waypoint").material);
+		Assert.Same(FlightManager.Instance.ActiveWaypointMaterial, Get<Renderer>("WaypointHandler").material);
 		waypoint.SetState(WaypointHandler.WaypointStates.Collected);
-		Assert.Same(FlightManager.Instance.CollectedWaypointMaterial, Get<Renderer>("Waypoint").material);
+		Assert.Same(FlightManager.Instance.CollectedWaypointMaterial, Get<Renderer>("WaypointHandler").material);
 
 		Assert.True(FlightManager.Instance.IsOnGround);
-		LogCollision zone = Get<LogCollision>("MotorcycleZone");
+		LogCollision zone = Get<LogCollision>("LogCollision");
 		FieldInfo activated = typeof(LogCollision).GetField("HasActivated", BindingFlags.Instance | BindingFlags.NonPublic);
 		Assert.False((bool)activated.GetValue(zone));
 		Find("Motorcycle").transform.position = zone.transform.position;
