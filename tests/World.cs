@@ -69,6 +69,9 @@ public static class World
 
 	public static string Saved(SaveDataManager.SaveDataTypes type) => File.ReadAllText(Path.Combine(SaveFolder, type + ".xml"));
 
-	public static void Save(SaveDataManager.SaveDataTypes type, string fields) =>
-		File.WriteAllText(Path.Combine(SaveFolder, type + ".xml"), "<" + (type == SaveDataManager.SaveDataTypes.SavedData_Settings ? "SettingsStore" : "AnalyticsStore") + ">" + fields + "</" + (type == SaveDataManager.SaveDataTypes.SavedData_Settings ? "SettingsStore" : "AnalyticsStore") + ">");
+	public static void Save(SaveDataManager.SaveDataTypes type, string fields)
+	{
+		string store = type == SaveDataManager.SaveDataTypes.SavedData_Settings ? "SettingsStore" : "AnalyticsStore";
+		File.WriteAllText(Path.Combine(SaveFolder, type + ".xml"), "<" + store + ">" + fields + "</" + store + ">");
+	}
 }

@@ -51,7 +51,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public Transform transform { get; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -164,7 +163,7 @@ namespace UnityEngine
 	public class Transform : Component
 	{
 		internal readonly List<Transform> Children = new List<Transform>();
-		Transform Parent;
+		internal Transform Parent;
 		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;

@@ -235,7 +235,7 @@ namespace UnityEngine
 				GameObject copy = (GameObject)Clone(comp.gameObject);
 				return copy.Components[comp.gameObject.Components.IndexOf(comp)];
 			}
-			if (!(original is GameObject source)) return (Object)CloneMethod.Invoke(original, null);
+			GameObject source = (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject root = CloneTree(source, null, map);
 			root.name = source.name + "(Clone)";
@@ -253,7 +253,11 @@ namespace UnityEngine
 			map[source.transform] = copy.transform;
 			if (!source.activeSelf) copy.SetActive(false);
 			Transform t = copy.transform;
-			if (parent != null) { SetParentRaw(t, parent); }
+			if (parent != null)
+			{
+				t.Parent = parent;
+				parent.Children.Add(t);
+			}
 			t.localPosition = source.transform.localPosition;
 			t.localRotation = source.transform.localRotation;
 			t.localScale = source.transform.localScale;
@@ -269,12 +273,6 @@ namespace UnityEngine
 			}
 			foreach (Transform child in source.transform.Children) CloneTree(child.gameObject, t, map);
 			return copy;
-		}
-
-		static void SetParentRaw(Transform child, Transform parent)
-		{
-			typeof(Transform).GetField("Parent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(child, parent);
-			parent.Children.Add(child);
 		}
 
 		static void Remap(Component c, Dictionary<Object, Object> map)

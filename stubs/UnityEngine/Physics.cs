@@ -39,9 +39,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform => collider?.transform;
 	}
 
 	public static class Physics
@@ -79,7 +77,7 @@ namespace UnityEngine
 				}
 				if (miss || near > far || near < 0 || near > maxDistance || near >= best) continue;
 				best = near;
-				hitInfo = new RaycastHit { collider = c, distance = near, point = origin + dir * near };
+				hitInfo = new RaycastHit { collider = c, distance = near };
 			}
 			return hitInfo.collider != null;
 		}
