@@ -306,12 +306,13 @@ public static class Scenes
 		UIWidget bounceParent = Add<UIWidget>("BounceParent", menu.transform);
 		bounceParent.width = 400;
 		bounceParent.height = 80;
-		SetTweenBounceBounds bounce = Add<SetTweenBounceBounds>("SetTweenBounceBounds", bounceParent.transform);
+		bounceParent.transform.localPosition = new Vector3(-300, -150, 0);
+		SetTweenBounceBounds bounce = Add<SetTweenBounceBounds>("SetTweenBounceBounds", menu.transform);
 		bounce.ParentWidget = bounceParent;
 		bounce.SelfWidget = bounce.gameObject.AddComponent<UIWidget>();
 		bounce.PositionTween = bounce.gameObject.AddComponent<TweenPosition>();
 		bounce.PositionTween.enabled = false;
-		UITable table = Add<UITable>("UpdateUITableOnEnable", menu.transform, false);
+		UITable table = Add<UITable>("UpdateUITableOnEnable", fail.transform);
 		table.gameObject.AddComponent<UpdateUITableOnEnable>().SelfUITable = table;
 		for (int i = 0; i < 3; i++) Add<UIWidget>("TableRow" + i, table.transform).height = 40;
 		DragPaper paper = Make("DragPaper", menu.transform).AddComponent<DragPaper>();

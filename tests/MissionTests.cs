@@ -1,7 +1,8 @@
 // Jobs J1 to J9: loading, the menu, a mission from start to quit, failing, the timer, fires and water.
 using System.Collections.Generic;
-using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using static World;
@@ -11,8 +12,7 @@ public class MissionTests
 	[Fact]
 	public void J1_LoadingScreenRisesAndGivesWayToTheMenu()
 	{
-		Scenes.Register();
-		Engine.Start("scene_loading");
+		Load();
 		List<int> shown = new List<int>();
 		for (int i = 0; i < 300 && Find("LevelManager") == null; i++)
 		{
@@ -76,11 +76,12 @@ public class MissionTests
 		StartMission(0);
 		Assert.True(MenuScreenManager.Instance.MainMap.GetComponent<WaterReferences>().WaterColliders[0].isTrigger);
 		Run(2);
+		LevelManager.Instance.LevelFailed();
 		Send("LevelManager", "QuitLevel");
 		Frames(1);
 		Assert.Equal(LevelManager.PlayerLevelStates.Menu, State);
 		Assert.True(SaveDataManager.Instance.PlayerAnalytics.TotalPlayTime >= 2);
-		Assert.Contains("<TotalPlayTime>", Saved(SaveDataManager.SaveDataTypes.SavedData_Analytics));
+		Assert.True(float.Parse(Regex.Match(Saved(SaveDataManager.SaveDataTypes.SavedData_Analytics), "<TotalPlayTime>(.*)</TotalPlayTime>").Groups[1].Value, CultureInfo.InvariantCulture) >= 2);
 		Assert.Null(Find("Airport0"));
 		Assert.Null(Find("Screen_Ingame"));
 		Assert.Null(Find("Plane0"));
@@ -92,6 +93,7 @@ public class MissionTests
 		Assert.Equal(1, Time.timeScale);
 
 		StartMission(1);
+		LevelManager.Instance.LevelFailed();
 		Send("LevelManager", "RetryLevel");
 		RunUntil(() => State == LevelManager.PlayerLevelStates.Ingame);
 		Assert.Equal(1, PlaneManager.Instance.CurrentPlane);

@@ -76,6 +76,8 @@ public class UiTests
 	{
 		Start();
 		Assert.Equal(-25, Get<UIWidget>("DisplayGoogleBannerSelfPos").bottomAnchor.absolute);
+		AdMob_Manager.Instance.ShowBanner();
+		Find("DisplayGoogleBannerSelfPos").SetActive(false);
 		Assert.False(AdMob_Manager.Instance.BannerVisible);
 		VirtualBannerManager.Instance.ShowBanner();
 		Assert.NotNull(Find("VirtualBanner"));
@@ -132,17 +134,12 @@ public class UiTests
 		SetTweenBounceBounds bounce = Get<SetTweenBounceBounds>("SetTweenBounceBounds");
 		bounce.UpdateBounds();
 		Assert.Equal((400, 80), (bounce.SelfWidget.width, bounce.SelfWidget.height));
-		Assert.Equal(new Vector3(0, 0, 0), bounce.PositionTween.to);
+		Assert.Equal((new Vector3(300, 0, 0), new Vector3(-300, 0, 0)), (bounce.PositionTween.from, bounce.PositionTween.to));
 		bounce.SetOrientation = SetTweenBounceBounds.Orientation.Vertical;
 		bounce.UpdateBounds();
-		Assert.Equal(new Vector3(0, 0, 0), bounce.PositionTween.from);
+		Assert.Equal((new Vector3(0, 150, 0), new Vector3(0, -150, 0)), (bounce.PositionTween.from, bounce.PositionTween.to));
 		bounce.PlayTween();
 		Assert.True(bounce.PositionTween.enabled);
-
-		Transform menu = Find("Menu").transform;
-		GameObject table = Enumerable.Range(0, menu.childCount).Select(menu.GetChild).First(t => t.name == "UpdateUITableOnEnable").gameObject;
-		table.SetActive(true);
-		Assert.Equal(new[] { 0f, -40f, -80f }, Enumerable.Range(0, 3).Select(i => table.transform.GetChild(i).localPosition.y));
 
 		DragPaper paper = DragPaper.Instance;
 		Send("DragPaper", "OnDrag", new Vector2(0, -100));
@@ -157,13 +154,16 @@ public class UiTests
 		Assert.Contains(Text("DisplayRandomPositiveMessage"), Get<DisplayRandomPositiveMessage>("DisplayRandomPositiveMessage").PositivePhrases);
 		DisplayStarsUnlockedLabel.Instance.SetDisplayStarsUnlocked(2, 0.756f);
 		Assert.Equal("Stars Unlocked!\n[c][FF8800](2 new!) [55FF33](Score: 76%)[-][/c]", Text("DisplayStarsUnlockedLabel"));
+
+		StartMission();
+		LevelManager.Instance.LevelFailed();
+		Assert.Equal(new[] { 0f, -40f, -80f }, Enumerable.Range(0, 3).Select(i => Find("TableRow" + i).transform.localPosition.y));
 	}
 
 	[Fact]
 	public void J25_LightsWaypointsMotorcycleWobbleAndStateItems()
 	{
-		Scenes.Register();
-		Engine.Start("scene_loading");
+		Load();
 		Frames(10);
 		Assert.InRange(Find("LoadingPlaneWobble").transform.localPosition.magnitude, 0.0001f, 0.35f);
 
@@ -176,7 +176,7 @@ public class UiTests
 		Run(0.5f);
 		Assert.True(beaconRenderer.enabled);
 		beacon.SetLight(true);
-		Run(1);
+		Run(0.55f);
 		Assert.False(beaconRenderer.enabled);
 
 		StartMission();

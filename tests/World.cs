@@ -22,6 +22,14 @@ public static class World
 	/// <summary>Loads scene_loading and runs until scene_menu is up; before runs after the project settings, ahead of the first scene.</summary>
 	public static void Start(Action before = null)
 	{
+		Load(before);
+		Run(3.5f);
+		Assert.NotNull(Find("LevelManager"));
+	}
+
+	/// <summary>Loads scene_loading with a fresh save folder and log.</summary>
+	public static void Load(Action before = null)
+	{
 		Scenes.Register();
 		SaveFolder ??= Path.Combine(Path.GetTempPath(), "aft-tests-" + Guid.NewGuid());
 		if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
@@ -30,8 +38,6 @@ public static class World
 		Logs.Clear();
 		before?.Invoke();
 		Engine.Start("scene_loading");
-		Run(3.5f);
-		Assert.NotNull(Find("LevelManager"));
 	}
 
 	public static void Run(float seconds) => Frames((int)Math.Round(seconds / Engine.FrameTime));

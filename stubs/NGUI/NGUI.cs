@@ -15,7 +15,7 @@ public class EventDelegate
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Center = 4, BottomLeft = 6 }
 
 	public class AnchorPoint
 	{

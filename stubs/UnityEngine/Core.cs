@@ -40,7 +40,6 @@ namespace UnityEngine
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.KeptOnLoad = true;
 		}
-		public override string ToString() => name;
 	}
 
 	public class GameObject : Object
@@ -104,7 +103,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-		public T GetComponentInChildren<T>() where T : class => gameObject.GetComponentInChildren<T>();
 		public T GetComponentInParent<T>() where T : class
 		{
 			for (Transform t = transform; t != null; t = t.parent)

@@ -30,7 +30,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+	public enum ThreadPriority { Low = 0, Normal = 2 }
 
 	public static class Application
 	{
@@ -59,13 +59,11 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName) => Array.IndexOf(Engine.LayerNames, layerName);
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float Seconds;
 		public WaitForSeconds(float seconds) { Seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 }
