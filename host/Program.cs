@@ -43,7 +43,7 @@ public static class Program
 				case "send" when words.Length >= 3:
 					Find(words[1])?.SendMessage(words[2], words.Length > 3 ? Parse(string.Join(" ", words.Skip(3))) : null);
 					break;
-				case "move" when words.Length == 5:
+				case "move" when words.Length == 5 && words.Skip(2).All(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _)):
 					GameObject target = Find(words[1]);
 					if (target != null) target.transform.position = new Vector3(Number(words[2]), Number(words[3]), Number(words[4]));
 					break;

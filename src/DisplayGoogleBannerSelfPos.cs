@@ -30,7 +30,7 @@ public class DisplayGoogleBannerSelfPos : MonoBehaviour
 	
     private void OnEnable()
 	{
-		WantedAdHeight = ScrHeight < 400f / DP ? 32 : ScrHeight <= 720f / DP ? 50 : 90;
+		WantedAdHeight = ScrHeight < 400f ? 32 : ScrHeight <= 720f ? 50 : 90;
 		
 		WantedAdHeight = Mathf.RoundToInt(WantedAdHeight / ((float)Screen.height / (float)SelfWidget.root.activeHeight) * SelfWidget.root.pixelSizeAdjustment);
 		

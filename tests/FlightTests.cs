@@ -90,6 +90,7 @@ public class FlightTests
 		Run(0.6f);
 		Assert.False(nose.IsFolding);
 		Assert.Equal(-1, nose.transform.forward.y, 2);
+		Assert.Equal(0, nose.transform.forward.z, 3);
 		Run(0.5f);
 		float folding = main.transform.localPosition.y;
 		Assert.InRange(folding, -1.5f, -0.5f);

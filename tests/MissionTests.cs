@@ -26,6 +26,13 @@ public class MissionTests
 		Assert.NotNull(Find("AdMob_Manager"));
 		Assert.Contains(Logs, l => l.EndsWith("Analytics: started"));
 		Assert.Contains(Logs, l => l.EndsWith("Ads: started"));
+
+		System.IO.StringWriter printed = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetIn(new System.IO.StringReader("move LoadingLabel 1 x 3\n"));
+		System.Console.SetOut(printed);
+		try { Program.Main(); } finally { System.Console.SetOut(console); }
+		Assert.Contains("Unknown command: move LoadingLabel 1 x 3", printed.ToString());
 	}
 
 	[Fact]
@@ -73,6 +80,7 @@ public class MissionTests
 	public void J4_QuitReturnsToTheMenuAndRetryFliesTheSamePlaneAgain()
 	{
 		Start();
+		MenuScreenManager.Instance.IngameOnlyObjects.Add(null);
 		StartMission(0);
 		Assert.True(MenuScreenManager.Instance.MainMap.GetComponent<WaterReferences>().WaterColliders[0].isTrigger);
 		Run(2);
@@ -179,12 +187,13 @@ public class MissionTests
 		StartMission();
 		Run(9.8f);
 		Assert.DoesNotContain(FireManager.Instance.PossibleFireSpawns, f => f.activeSelf);
+		Assert.Equal(-1, FireManager.Instance.GetDistanceFromClosestFire());
 		Run(0.3f);
 		Assert.Single(FireManager.Instance.PossibleFireSpawns, f => f.activeSelf);
 		Assert.Contains(Find("Waypoint Marker").GetComponent<UISprite>().spriteName, new[] { "Waypoint", "DefaultOffScreen" });
 		Assert.Equal("FF0000", MessageLogManager.Instance.Messages.Last().HexColor);
 		Vector3 plane = Plane.CachedPlanePosition;
-		float closest = FireManager.Instance.PossibleFireSpawns.Min(f => Vector3.Distance(new Vector3(f.transform.position.x, 0, f.transform.position.z), new Vector3(plane.x, 0, plane.z)));
+		float closest = FireManager.Instance.PossibleFireSpawns.Where(f => f.activeSelf).Min(f => Vector3.Distance(new Vector3(f.transform.position.x, 0, f.transform.position.z), new Vector3(plane.x, 0, plane.z)));
 		Assert.Equal(closest, FireManager.Instance.GetDistanceFromClosestFire(), 1);
 		Run(89);
 		Assert.Single(FireManager.Instance.PossibleFireSpawns, f => f.activeSelf);
@@ -220,6 +229,10 @@ public class MissionTests
 		Assert.Equal(0.9f, water.WaterLevel, 2);
 		Assert.Equal("WATER - 90%", Text("WaterLabelAdjust"));
 		Assert.Equal(180, Get<UIWidget>("WaterBarAdjust").width);
+		Send("WaterLever3D", "OnDrag", new Vector2(0, -10));
+		Assert.InRange(WaterLever3D.Instance.PercentMovement.y, 0.5f, 0.99f);
+		Send("WaterLever3D", "OnDragEnd");
+		Assert.True(water.IsSpraying);
 		Run(0.3f);
 		Send("WaterLever3D", "OnClick");
 		Assert.False(water.IsSpraying || spray.isPlaying);

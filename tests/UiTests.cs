@@ -75,7 +75,7 @@ public class UiTests
 	public void J22_BannerSpaceFollowsTheScreenDensityAndFallsBack()
 	{
 		Start();
-		Assert.Equal(-25, Get<UIWidget>("DisplayGoogleBannerSelfPos").bottomAnchor.absolute);
+		Assert.Equal(-16, Get<UIWidget>("DisplayGoogleBannerSelfPos").bottomAnchor.absolute);
 		AdMob_Manager.Instance.ShowBanner();
 		Find("DisplayGoogleBannerSelfPos").SetActive(false);
 		Assert.False(AdMob_Manager.Instance.BannerVisible);
@@ -166,6 +166,8 @@ public class UiTests
 		Load();
 		Frames(10);
 		Assert.InRange(Find("LoadingPlaneWobble").transform.localPosition.magnitude, 0.0001f, 0.35f);
+		Vector3 wobble = Find("LoadingPlaneWobble").transform.localEulerAngles;
+		Assert.All(new[] { wobble.x, wobble.y, wobble.z }, a => Assert.True(a < 1 || a > 359));
 
 		Start();
 		LightHandler beacon = Get<LightHandler>("LightHandler0");
@@ -177,11 +179,11 @@ public class UiTests
 		Assert.True(beaconRenderer.enabled);
 		beacon.SetLight(true);
 		Run(0.55f);
-		Assert.False(beaconRenderer.enabled);
+		Assert.True(beaconRenderer.enabled);
 
 		StartMission();
 		Run(0.15f);
-		Assert.Single(Enumerable.Range(0, 4), j => !Get<Renderer>("LightHandler" + (1 + j)).enabled);
+		Assert.Single(Enumerable.Range(0, 4), j => Get<Renderer>("LightHandler" + (1 + j)).enabled);
 		WaypointHandler waypoint = Get<WaypointHandler>("WaypointHandler");
 		waypoint.SetState(WaypointHandler.WaypointStates.Active);
 		Assert.Same(FlightManager.Instance.ActiveWaypointMaterial, Get<Renderer>("WaypointHandler").material);

@@ -145,6 +145,11 @@ namespace UnityEngine
 			Engine.Advance(c);
 			return c;
 		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine c in Engine.Coroutines) if (c.Owner == this) c.Done = true;
+		}
 	}
 
 	public sealed class Coroutine

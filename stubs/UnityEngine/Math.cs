@@ -66,6 +66,15 @@ namespace UnityEngine
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
+		// Normalised linear blend along the shorter way round, t clamped to 0..1
+		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+		{
+			float s = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0 ? -1 : 1, u = Mathf.Clamp01(t);
+			Quaternion q = new Quaternion(a.x + (s * b.x - a.x) * u, a.y + (s * b.y - a.y) * u, a.z + (s * b.z - a.z) * u, a.w + (s * b.w - a.w) * u);
+			float length = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
+		}
+
 		public Vector3 eulerAngles
 		{
 			get

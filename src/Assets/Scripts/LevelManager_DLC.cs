@@ -155,7 +155,10 @@ public class LevelManager : MonoBehaviour
 		List<GameObject> IngameObjects = MenuScreenManager.Instance.IngameOnlyObjects;
 		foreach (GameObject CurIngameObj in IngameObjects)
 		{
-			CurIngameObj.SetActive(false);
+			if (CurIngameObj != null)
+			{
+				CurIngameObj.SetActive(false);
+			}
 		}
 
 		if(CollectableRings.Count > 0)
@@ -201,7 +204,7 @@ public class LevelManager : MonoBehaviour
 		for(int i = 0; i < CollectableRingPositions.Count; i++)
 		{
 			DebugRingsInScene.Add((GameObject)Instantiate(CollectableRing, CollectableRingPositions[i], Quaternion.identity));
-			DebugRingsInScene[i].transform.parent = RingContainer.transform;
+			DebugRingsInScene[DebugRingsInScene.Count - 1].transform.parent = RingContainer.transform;
 		}
 	}
 	[ContextMenu("Copy Ring Positions from scene")]

@@ -40,7 +40,7 @@ public class LightHandler : MonoBehaviour
 		FlashCounter = 0.0f;
 		if (SelfRenderer != null)
 		{
-			SelfRenderer.enabled = !State;
+			SelfRenderer.enabled = State;
 		}
 	}
 }

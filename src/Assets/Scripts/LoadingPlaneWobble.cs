@@ -14,7 +14,7 @@ public class LoadingPlaneWobble : MonoBehaviour
 	}
 	void Update () 
 	{
-		transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, InitialRotation + new Vector3(UnityEngine.Random.Range(-WobbleAmount,WobbleAmount),UnityEngine.Random.Range(-WobbleAmount,WobbleAmount),UnityEngine.Random.Range(-WobbleAmount,WobbleAmount)), Time.deltaTime * (50.0f * Speed));
+		transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(InitialRotation + new Vector3(UnityEngine.Random.Range(-WobbleAmount,WobbleAmount),UnityEngine.Random.Range(-WobbleAmount,WobbleAmount),UnityEngine.Random.Range(-WobbleAmount,WobbleAmount))), Time.deltaTime * (50.0f * Speed));
 		transform.localPosition = Vector3.Lerp(transform.localPosition, InitialPosition + new Vector3(UnityEngine.Random.Range(-WobbleAmount,WobbleAmount),UnityEngine.Random.Range(-WobbleAmount,WobbleAmount),UnityEngine.Random.Range(-WobbleAmount,WobbleAmount)), Time.deltaTime * (5.0f * Speed));
 	}
 }

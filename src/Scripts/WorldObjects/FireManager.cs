@@ -38,7 +38,7 @@ public class FireManager : MonoBehaviour
 
     void OnDisable()
     {
-        Instance = this;
+        Instance = null;
     }
 
     public void Reset()
@@ -66,6 +66,8 @@ public class FireManager : MonoBehaviour
         
         for (int i = 0; i < PossibleFireSpawns.Count; i++)
         {
+            if (!PossibleFireSpawns[i].activeSelf) continue;
+
             Vector3 FirePos = PossibleFireSpawns[i].transform.position;
             FirePos.y = 0f;
             

@@ -118,6 +118,7 @@ public class LandingGearHandler : MonoBehaviour
         if (CurrentFoldAmount != TargetFoldAmount)
         {
 			float NewFoldChange = Time.deltaTime * MovementAmount; // We are in seconds, so the same amount should be applied in each frame
+			float PreviousFoldAmount = CurrentFoldAmount;
 
             if (CurrentFoldAmount > TargetFoldAmount) // Close
             {
@@ -129,6 +130,7 @@ public class LandingGearHandler : MonoBehaviour
 				NewFoldChange = NewFoldChange / FoldTime;
 				CurrentFoldAmount = CurrentFoldAmount + (NewFoldChange / MovementAmount) >= TargetFoldAmount ? TargetFoldAmount : CurrentFoldAmount + (NewFoldChange / MovementAmount);
             }
+			NewFoldChange = (CurrentFoldAmount - PreviousFoldAmount) * MovementAmount; // Only the step left when it was clamped
 
 			Vector3 NewLocalPosition = StartLocalPosition;
 

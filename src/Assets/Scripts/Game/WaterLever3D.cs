@@ -44,6 +44,7 @@ public class WaterLever3D : MonoBehaviour {
 
 	void OnClick () {
 		SetPosition(new Vector2(0, (PercentMovement.y == 1) ? 0 : 1), true);
+		CurPos = new Vector2(0, PercentMovement.y * MoveDistance);
 		NotifyGearChange();
 		TouchCooldown = 0.2f;
 	}
@@ -78,7 +79,7 @@ public class WaterLever3D : MonoBehaviour {
 	}
 
 	public void ResetPosition () {
-		CurPos = DefaultPercent;
+		CurPos = new Vector2(0, DefaultPercent.y * MoveDistance);
 		SetPosition(CurPos);
 	}
 

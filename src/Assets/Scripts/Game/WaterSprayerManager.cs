@@ -97,7 +97,7 @@ public class WaterSprayerManager : MonoBehaviour {
 	void Update() {
 		if (TimeSinceLastCollectMessage > 0) {
 			TimeSinceLastCollectMessage -= Time.deltaTime;
-			TimeSinceLastCollectMessage = Mathf.Clamp01(TimeSinceLastCollectMessage);
+			TimeSinceLastCollectMessage = Mathf.Max(TimeSinceLastCollectMessage, 0);
 		}
 
 		if (IsSpraying) {

@@ -73,6 +73,7 @@ public class WeatherManager : MonoBehaviour {
                 Lightning.enableEmission = true;
                 Lightning.Play();
                 
+                StopAllCoroutines();
                 StartCoroutine(DoLightningStrike(Random.Range(15.0f, 25.0f), Random.Range(0.5f, 7.0f)));
             }
         }

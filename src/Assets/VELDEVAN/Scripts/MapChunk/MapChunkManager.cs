@@ -94,7 +94,7 @@ public class MapChunkManager : MonoBehaviour
 
 					float MapChunkYPos = MapChunkObj.transform.position.y * MapContainer.transform.localScale.y;
 
-                    float MapChunkZPos = ( (UseReversedZ) ? ( (TotalXChunks * ChunkSize) - (ChunkSize * (TotalYChunks - (j + 1))) ) : (ChunkSize * (TotalYChunks - (j + 1)) ) ) 
+                    float MapChunkZPos = ( (UseReversedZ) ? ( (TotalYChunks * ChunkSize) - (ChunkSize * (TotalYChunks - (j + 1))) ) : (ChunkSize * (TotalYChunks - (j + 1)) ) ) 
 						- ( (ChunkSize * (TotalYChunks / 2.0f)) - (ChunkSize / 2.0f) );
 						MapChunkZPos *= MapContainer.transform.localScale.z;
 
@@ -214,7 +214,7 @@ public class MapChunkManager : MonoBehaviour
 
 		float MapChunkYPos = MapChunk.X[CurX].Y[CurY].CachedLowQualityChunkObject.transform.position.y; // Use the default Y from our initial PLOAD chunk  
 
-        float MapChunkZPos = ( (UseReversedZ) ? ( (TotalXChunks * ChunkSize) - (ChunkSize * (TotalYChunks - (CurY + 1))) ) : (ChunkSize * (TotalYChunks - (CurY + 1)) ) ) 
+        float MapChunkZPos = ( (UseReversedZ) ? ( (TotalYChunks * ChunkSize) - (ChunkSize * (TotalYChunks - (CurY + 1))) ) : (ChunkSize * (TotalYChunks - (CurY + 1)) ) ) 
 			- ( (ChunkSize * (TotalYChunks / 2.0f)) - (ChunkSize / 2.0f) );
 		MapChunkZPos *= MapContainer.transform.localScale.z;
 
@@ -338,7 +338,7 @@ public class MapChunkManager : MonoBehaviour
 
 		float MapChunkYPos = MapChunk.X[CurX].Y[CurY].CachedLowQualityChunkObject.transform.position.y; // Use the default Y from our initial PLOAD chunk
 
-        float MapChunkZPos = ((UseReversedZ) ? ((TotalXChunks * ChunkSize) - (ChunkSize * (TotalYChunks - (CurY + 1)))) : (ChunkSize * (TotalYChunks - (CurY + 1))))
+        float MapChunkZPos = ((UseReversedZ) ? ((TotalYChunks * ChunkSize) - (ChunkSize * (TotalYChunks - (CurY + 1)))) : (ChunkSize * (TotalYChunks - (CurY + 1))))
 			- ((ChunkSize * (TotalYChunks / 2.0f)) - (ChunkSize / 2.0f));
 		MapChunkZPos *= MapContainer.transform.localScale.z;
 
