@@ -1,6 +1,8 @@
 // Jobs J1 to J9: loading, the menu, a mission from start to quit, failing, the timer, fires and water.
+using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -27,11 +29,11 @@ public class MissionTests
 		Assert.Contains(Logs, l => l.EndsWith("Analytics: started"));
 		Assert.Contains(Logs, l => l.EndsWith("Ads: started"));
 
-		System.IO.StringWriter printed = new System.IO.StringWriter();
-		System.IO.TextWriter console = System.Console.Out;
-		System.Console.SetIn(new System.IO.StringReader("move LoadingLabel 1 x 3\n"));
-		System.Console.SetOut(printed);
-		try { Program.Main(); } finally { System.Console.SetOut(console); }
+		StringWriter printed = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetIn(new StringReader("move LoadingLabel 1 x 3\n"));
+		Console.SetOut(printed);
+		try { Program.Main(); } finally { Console.SetOut(console); }
 		Assert.Contains("Unknown command: move LoadingLabel 1 x 3", printed.ToString());
 	}
 
