@@ -38,14 +38,14 @@ public class WaterLever3D : MonoBehaviour {
 		TouchCooldown -= Time.unscaledDeltaTime;
 	}
 
-	private void NotifyGearChange () {
+	private void NotifyWaterSprayChange () {
 		WaterSprayerManager.Instance.SetWaterSpray((PercentMovement.y >= 1) ? true : false);
 	}
 
 	void OnClick () {
 		SetPosition(new Vector2(0, (PercentMovement.y == 1) ? 0 : 1), true);
 		CurPos = new Vector2(0, PercentMovement.y * MoveDistance);
-		NotifyGearChange();
+		NotifyWaterSprayChange();
 		TouchCooldown = 0.2f;
 	}
 
@@ -75,7 +75,7 @@ public class WaterLever3D : MonoBehaviour {
 			SetPosition(CurPos);
 		}
 
-		NotifyGearChange();
+		NotifyWaterSprayChange();
 	}
 
 	public void ResetPosition () {

@@ -14,7 +14,7 @@ public class WaterSprayerManager : MonoBehaviour {
 	public bool															IsSpraying {get; set;}
 	public float														WaterLevel {get; set;}
 	
-	private float TimeSinceLastCollectMessage;
+	private float CollectMessageCooldown;
 
 	public float														WaterDrainSpeed					= 0.05f;
 
@@ -46,38 +46,38 @@ public class WaterSprayerManager : MonoBehaviour {
 		WaterLevel += WaterDrainSpeed * Amount;
 		WaterLevel = Mathf.Clamp01(WaterLevel);
 		
-		if (TimeSinceLastCollectMessage <= 0) {
-			TimeSinceLastCollectMessage = 5;
+		if (CollectMessageCooldown <= 0) {
+			CollectMessageCooldown = 5;
 			
 			MessageLogManager.Instance.AddMessage("Water level: " + Mathf.RoundToInt(WaterLevel * 100.0f) + "%", MessageLogManager.MessageType.Normal, false);
 
 			if (WaterLevel >= 1.0f) {
-				TimeSinceLastCollectMessage = 10;
+				CollectMessageCooldown = 10;
 			}
 		}
 	}
 
 	public void SetWaterSpray (bool DoSpraying) {
-		int CurrrentWaterID = GetWaterIDByPlane(PlaneManager.Instance.CurrentPlane);
+		int CurrentWaterID = GetWaterIDByPlane(PlaneManager.Instance.CurrentPlane);
 		
-		if (CurrrentWaterID < 0 || CurrrentWaterID >= WaterData.Count) {
+		if (CurrentWaterID < 0 || CurrentWaterID >= WaterData.Count) {
 			return;
 		}
 		
 		if (WaterLevel > 0.0f) {
 			IsSpraying = DoSpraying;
-			WaterData[CurrrentWaterID].WaterSprayEmission.enabled = DoSpraying;
+			WaterData[CurrentWaterID].WaterSprayEmission.enabled = DoSpraying;
 
 			if (DoSpraying) {
-				WaterData[CurrrentWaterID].WaterSprayParticles.Play();
+				WaterData[CurrentWaterID].WaterSprayParticles.Play();
 			} else {
-				WaterData[CurrrentWaterID].WaterSprayParticles.Stop();
+				WaterData[CurrentWaterID].WaterSprayParticles.Stop();
 			}
 		} else {
 			IsSpraying = false;
-			WaterData[CurrrentWaterID].WaterSprayEmission.enabled = false;
+			WaterData[CurrentWaterID].WaterSprayEmission.enabled = false;
 			
-			WaterData[CurrrentWaterID].WaterSprayParticles.Stop();
+			WaterData[CurrentWaterID].WaterSprayParticles.Stop();
 			
 			MessageLogManager.Instance.AddMessage("Out of water! Skim or land on water to refill!", MessageLogManager.MessageType.Normal, false);
 
@@ -95,9 +95,9 @@ public class WaterSprayerManager : MonoBehaviour {
 	}
 
 	void Update() {
-		if (TimeSinceLastCollectMessage > 0) {
-			TimeSinceLastCollectMessage -= Time.deltaTime;
-			TimeSinceLastCollectMessage = Mathf.Max(TimeSinceLastCollectMessage, 0);
+		if (CollectMessageCooldown > 0) {
+			CollectMessageCooldown -= Time.deltaTime;
+			CollectMessageCooldown = Mathf.Max(CollectMessageCooldown, 0);
 		}
 
 		if (IsSpraying) {

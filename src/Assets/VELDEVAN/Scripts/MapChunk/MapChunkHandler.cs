@@ -29,17 +29,17 @@ public class MapChunkHandler : MonoBehaviour
 		Vector3 PlanePositionXZ = new Vector3(PlanePosition.x, 0.0f, PlanePosition.z);
 		float DistanceToPlanePosition = Vector3.SqrMagnitude(PlanePositionXZ - MapChunkLocation);
 
-        float QualityLevelMultiplyer = 1.0f;
+        float QualityLevelMultiplier = 1.0f;
         switch(SaveDataManager.Instance.PlayerSettings.QualityLevel)
         {
             case GameManager.QualityLevels.High:
-                QualityLevelMultiplyer = 15.0f;
+                QualityLevelMultiplier = 15.0f;
                 break;
             case GameManager.QualityLevels.Mid:
-                QualityLevelMultiplyer = 10.5f;
+                QualityLevelMultiplier = 10.5f;
                 break;
             case GameManager.QualityLevels.Low:
-                QualityLevelMultiplyer = 6.0f;
+                QualityLevelMultiplier = 6.0f;
                 break;
         }
 
@@ -56,7 +56,7 @@ public class MapChunkHandler : MonoBehaviour
             {
                 case MapChunkDataStorageY.ChunkStates.LowQuality:
                     // If LowQuality and the plane is over it, load next map chunk
-                    if (DistanceToPlanePosition < (5000.0f * 5000.0f) * QualityLevelMultiplyer)
+                    if (DistanceToPlanePosition < (5000.0f * 5000.0f) * QualityLevelMultiplier)
                     {
                         StartCoroutine(MapChunkManager.Instance.AsyncLoadMapChunk(MapChunkX, MapChunkY));
                         HasTriggered = true;
@@ -64,7 +64,7 @@ public class MapChunkHandler : MonoBehaviour
                     break;
                 case MapChunkDataStorageY.ChunkStates.HighQuality:
                     // If Plane has left the node, scrap the high quality chunk
-                    if (DistanceToPlanePosition >= (5000.0f * 5000.0f) * QualityLevelMultiplyer)
+                    if (DistanceToPlanePosition >= (5000.0f * 5000.0f) * QualityLevelMultiplier)
                     {
                         MapChunkManager.Instance.UnLoadMapChunk(MapChunkX, MapChunkY);
                         HasTriggered = true;
@@ -77,7 +77,7 @@ public class MapChunkHandler : MonoBehaviour
                     break;
                 case MapChunkDataStorageY.ChunkStates.HighDefinition:
                     // If Plane has left the node, scrap the high def chunk
-                    if (DistanceToPlanePosition >= (5000.0f * 5000.0f) * QualityLevelMultiplyer)
+                    if (DistanceToPlanePosition >= (5000.0f * 5000.0f) * QualityLevelMultiplier)
                     {
                         MapChunkManager.Instance.UnLoadMapChunk(MapChunkX, MapChunkY);
                         HasTriggered = true;
