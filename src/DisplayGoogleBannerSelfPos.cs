@@ -32,7 +32,7 @@ public class DisplayGoogleBannerSelfPos : MonoBehaviour
 	{
 		WantedAdHeight = ScrHeight < 400f ? 32 : ScrHeight <= 720f ? 50 : 90;
 		
-		WantedAdHeight = Mathf.RoundToInt(WantedAdHeight / ((float)Screen.height / (float)SelfWidget.root.activeHeight) * SelfWidget.root.pixelSizeAdjustment);
+		WantedAdHeight = Mathf.RoundToInt(WantedAdHeight / ((float)Screen.height / SelfWidget.root.activeHeight) * SelfWidget.root.pixelSizeAdjustment);
 		
 		SelfWidget.bottomAnchor.absolute = -Mathf.RoundToInt(WantedAdHeight / DP);
 		

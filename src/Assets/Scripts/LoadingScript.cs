@@ -27,13 +27,11 @@ public class LoadingScript : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 
 		// Wait for some time before loading the menu
-		TimeWaited = 0.0f;
 		while(TimeWaited < 2.0f)
 		{
 			TimeWaited += Time.unscaledDeltaTime;
 			yield return null;
 		}
-		TimeWaited = 0;
 
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();

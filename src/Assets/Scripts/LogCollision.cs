@@ -12,7 +12,7 @@ public class LogCollision : MonoBehaviour {
 		{
 			return;
 		}
-		if(( ( Obj.gameObject.layer == LayerMask.NameToLayer("Motorcycle") ) && FlightManager.Instance.IsOnGround) )
+		if(Obj.gameObject.layer == LayerMask.NameToLayer("Motorcycle") && FlightManager.Instance.IsOnGround)
 		{
 			HasActivated = true;
 			if (isReverseNo == true)

@@ -39,7 +39,7 @@ public class WaterLever3D : MonoBehaviour {
 	}
 
 	private void NotifyWaterSprayChange () {
-		WaterSprayerManager.Instance.SetWaterSpray((PercentMovement.y >= 1) ? true : false);
+		WaterSprayerManager.Instance.SetWaterSpray(PercentMovement.y >= 1);
 	}
 
 	void OnClick () {

@@ -8,11 +8,10 @@ public class WaterSprayHandler : MonoBehaviour {
 
 	public float					MaxFireRaycastDist				= 10000;
 
-	private int						ActiveFireID					= -	1;
+	private int						ActiveFireID					= -1;
 
 	void FixedUpdate () {
 		RaycastHit HitForward;
-		HitForward = new RaycastHit();
 
 		//Changed from raycast to spherecast for better hitbox accuracy
 		if (Physics.SphereCast(transform.position, 50f, Vector3.down, out HitForward, MaxFireRaycastDist, AllowsLayers, QueryTriggerInteraction.Collide)) {
