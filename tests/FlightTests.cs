@@ -1,4 +1,4 @@
-// Jobs J10 to J18: message log, HUD, throttle, landing gear, weather, map streaming, HD map, minimap markers and rings.
+// Message log, HUD, throttle, landing gear, weather, map streaming, HD map, minimap markers and rings.
 using System;
 using System.IO;
 using System.Linq;
@@ -14,7 +14,7 @@ using static World;
 public class FlightTests
 {
 	[Fact]
-	public void J10_MessageLogKeepsFourNewestFirstRefusesDuplicatesAndFades()
+	public void MessageLogKeepsFourNewestFirstRefusesDuplicatesAndFades()
 	{
 		Start();
 		StartMission();
@@ -32,7 +32,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void J11_HudShowsSpeedAnglesAltitudeAndPlane()
+	public void HudShowsSpeedAnglesAltitudeAndPlane()
 	{
 		Start();
 		StartMission();
@@ -54,7 +54,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void J12_ThrottleLeverDrivesThePlaneAndTheLeverBar()
+	public void ThrottleLeverDrivesThePlaneAndTheLeverBar()
 	{
 		Start();
 		StartMission();
@@ -77,7 +77,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void J13_LandingGearFoldsInTurnAndStopsWhenBroken()
+	public void LandingGearFoldsInTurnAndStopsWhenBroken()
 	{
 		Start();
 		StartMission();
@@ -104,7 +104,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void J14_WeatherFollowsTheWantedTimeAndIsResetAfter()
+	public void WeatherFollowsTheWantedTimeAndIsResetAfter()
 	{
 		Start();
 		SkyboxManager sky = SkyboxManager.Instance;
@@ -129,7 +129,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void J15_ChunksNearThePlaneLoadDetailAndFarOnesFallBack()
+	public void ChunksNearThePlaneLoadDetailAndFarOnesFallBack()
 	{
 		Start();
 		StartMission();
@@ -162,7 +162,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void J16_HdMapDownloadsSwitchesTheButtonAndIsRemovedAgain()
+	public void HdMapDownloadsSwitchesTheButtonAndIsRemovedAgain()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
@@ -208,7 +208,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void J17_MarkersArePlacedAroundThePlaneAndClampedOffScreen()
+	public void MarkersArePlacedAroundThePlaneAndClampedOffScreen()
 	{
 		Start();
 		StartMission();
@@ -235,7 +235,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void J18_RingsAreCollectedAndTheRingToolsWork()
+	public void RingsAreCollectedAndTheRingToolsWork()
 	{
 		Start();
 		LevelManager level = LevelManager.Instance;

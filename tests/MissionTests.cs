@@ -1,4 +1,4 @@
-// Jobs J1 to J9: loading, the menu, a mission from start to quit, failing, the timer, fires and water.
+// Loading, the menu, a mission from start to quit, failing, the timer, fires and water.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,7 +12,7 @@ using static World;
 public class MissionTests
 {
 	[Fact]
-	public void J1_LoadingScreenRisesAndGivesWayToTheMenu()
+	public void LoadingScreenRisesAndGivesWayToTheMenu()
 	{
 		Load();
 		List<int> shown = new List<int>();
@@ -38,7 +38,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J2_MenuLoadsSettingsPlacesThePreloadMapAndPlaysMusic()
+	public void MenuLoadsSettingsPlacesThePreloadMapAndPlaysMusic()
 	{
 		Start(() => Save(SaveDataManager.SaveDataTypes.SavedData_Settings, "<SoundMusicVolume>0.3</SoundMusicVolume>"));
 		MapChunkManager chunks = MapChunkManager.Instance;
@@ -54,7 +54,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J3_StartingAMissionSetsUpTheWorldForTheSelectedPlane()
+	public void StartingAMissionSetsUpTheWorldForTheSelectedPlane()
 	{
 		Start();
 		LevelManager.Instance.SelectedSpawnAirportID = 1;
@@ -79,7 +79,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J4_QuitReturnsToTheMenuAndRetryFliesTheSamePlaneAgain()
+	public void QuitReturnsToTheMenuAndRetryFliesTheSamePlaneAgain()
 	{
 		Start();
 		MenuScreenManager.Instance.IngameOnlyObjects.Add(null);
@@ -112,7 +112,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J5_FailingShowsTheScoreStopsAlarmsAndCountsTheCrash()
+	public void FailingShowsTheScoreStopsAlarmsAndCountsTheCrash()
 	{
 		Start();
 		StartMission();
@@ -165,7 +165,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J6_TimerRunsDownInGameTimeThenFailsTheLevel()
+	public void TimerRunsDownInGameTimeThenFailsTheLevel()
 	{
 		Start();
 		StartMission();
@@ -183,7 +183,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J7_FiresStartOnScheduleWithMarkersAndMessages()
+	public void FiresStartOnScheduleWithMarkersAndMessages()
 	{
 		Start();
 		StartMission();
@@ -218,7 +218,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J8_WaterLeverSpraysDrainsAndShowsTheLevel()
+	public void WaterLeverSpraysDrainsAndShowsTheLevel()
 	{
 		Start();
 		StartMission();
@@ -269,7 +269,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J9_SprayingAboveAFirePutsItOut()
+	public void SprayingAboveAFirePutsItOut()
 	{
 		Start();
 		StartMission();

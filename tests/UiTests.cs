@@ -1,4 +1,4 @@
-// Jobs J19 to J25: settings, player stats, popups, the ad banner, cameras, UI motion and labels, small world parts.
+// Settings, player stats, popups, the ad banner, cameras, UI motion and labels, small world parts.
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
@@ -10,7 +10,7 @@ using static World;
 public class UiTests
 {
 	[Fact]
-	public void J19_SettingsVolumeHintToggleAndDebugHide()
+	public void SettingsVolumeHintToggleAndDebugHide()
 	{
 		Start();
 		Assert.False(File.Exists(Path.Combine(SaveFolder, "SavedData_Settings.xml")));
@@ -39,14 +39,14 @@ public class UiTests
 	}
 
 	[Fact]
-	public void J20_PlayerStatsShowSavedPlayTimePlaysAndCrashes()
+	public void PlayerStatsShowSavedPlayTimePlaysAndCrashes()
 	{
 		Start(() => Save(SaveDataManager.SaveDataTypes.SavedData_Analytics, "<TotalPlayTime>90061</TotalPlayTime><TotalPlays>5</TotalPlays><TotalCrashes>2</TotalCrashes>"));
 		Assert.Equal("[4BAC4E]Play Time:[-] 1d 1h 1m\n[4BAC4E]Total Plays:[-] 5\n[4BAC4E]Crashes:[-] 2", Text("DisplayPlayerStats"));
 	}
 
 	[Fact]
-	public void J21_PopupsPauseUntilDismissedAndHideTheBanner()
+	public void PopupsPauseUntilDismissedAndHideTheBanner()
 	{
 		Start();
 		AdMob_Manager.Instance.ShowBanner();
@@ -72,7 +72,7 @@ public class UiTests
 	}
 
 	[Fact]
-	public void J22_BannerSpaceFollowsTheScreenDensityAndFallsBack()
+	public void BannerSpaceFollowsTheScreenDensityAndFallsBack()
 	{
 		Start();
 		Assert.Equal(-16, Get<UIWidget>("DisplayGoogleBannerSelfPos").bottomAnchor.absolute);
@@ -90,7 +90,7 @@ public class UiTests
 	}
 
 	[Fact]
-	public void J23_CamerasDockCullCubemapShadowAndOverlay()
+	public void CamerasDockCullCubemapShadowAndOverlay()
 	{
 		Start();
 		Transform camera = Find("DockToCameraPoint").transform;
@@ -119,7 +119,7 @@ public class UiTests
 	}
 
 	[Fact]
-	public void J24_TweensTablePaperAndLabels()
+	public void TweensTablePaperAndLabels()
 	{
 		Start();
 		UIAnchorAdjustPositionTween panel = Get<UIAnchorAdjustPositionTween>("UIAnchorAdjustPositionTween");
@@ -161,7 +161,7 @@ public class UiTests
 	}
 
 	[Fact]
-	public void J25_LightsWaypointsMotorcycleWobbleAndStateItems()
+	public void LightsWaypointsMotorcycleWobbleAndStateItems()
 	{
 		Load();
 		Frames(10);
